@@ -28,6 +28,7 @@ public class EventResultContent : MonoBehaviour {
     void Awake() {
         RefManager.actionManager.ButtonClick(YESBtnOnClick, yesBtn);
         RefManager.actionManager.ButtonClick(TwitterBtnOnclick, twitterBtn);
+        RefManager.actionManager.ButtonClick(FailImgOnClick, failImg);
     }
 
     /// <summary>
@@ -122,7 +123,7 @@ public class EventResultContent : MonoBehaviour {
     }
 
     /// <summary>
-    /// Not registered in Awake, so failImg clicks do not reach this method.
+    /// failImgボタンの作業: closes like YES, but shows the popup stacked beneath again.
     /// </summary>
     private void FailImgOnClick() {
         RefManager.audioManager.PlaySEAudio(AudioManager.selectNOSE);
@@ -139,9 +140,9 @@ public class EventResultContent : MonoBehaviour {
         // without InitData.
         if (bossAppearKV.Value != null) {
             if (bossAppearKV.Value.isWin) {
-                go.InitData(image, string.Format(RefManager.lanManager.Text(LanguageJP.Popup_Twitter_Event_Win_DefStr_Txt), MasterBoss.instatnce.AllDic[bossAppearKV.Key].Name), null, null);
+                go.InitData(image, string.Format(RefManager.lanManager.Text(LanguageJP.Popup_Twitter_Event_Win_DefStr_Txt), MasterTableBase<MasterBoss>.instatnce.AllDic[bossAppearKV.Key].Name), null, null);
             } else {
-                go.InitData(image, string.Format(RefManager.lanManager.Text(LanguageJP.Popup_Twitter_Event_Lose_DefStr_Txt), MasterBoss.instatnce.AllDic[bossAppearKV.Key].Name, RefManager.lanManager.Text(LanguageJP.Boss_Fail_Reason[bossAppearKV.Value.reason])), null, null);
+                go.InitData(image, string.Format(RefManager.lanManager.Text(LanguageJP.Popup_Twitter_Event_Lose_DefStr_Txt), MasterTableBase<MasterBoss>.instatnce.AllDic[bossAppearKV.Key].Name, RefManager.lanManager.Text(LanguageJP.Boss_Fail_Reason[bossAppearKV.Value.reason])), null, null);
             }
         } else if (hero != null) {
             go.InitData(ResourceManager.GetHeroIcon(hero.ID), string.Format(RefManager.lanManager.Text(LanguageJP.Popup_Twitter_LevelUp_DefStr_Txt), hero.Name), null, null);

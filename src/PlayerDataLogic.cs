@@ -100,7 +100,7 @@ public class PlayerDataLogic {
     public float exp
     {
         get { return _exp; }
-        set { RefrashHeader(); _exp = value; }
+        set { _exp = value; RefrashHeader(); }
     }
 
     private int _expMax;
@@ -865,6 +865,7 @@ public class PlayerDataLogic {
 
         if (RefManager.header != null)
         {
+            RefManager.header.InitData();
         }
     }
 

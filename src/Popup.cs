@@ -1,7 +1,5 @@
 using UnityEngine;
 using Scripts.Manager;
-using Scripts.Data;
-using DG.Tweening;
 
 /// <summary>
 /// Wrapper that holds the content object placed inside a popup.

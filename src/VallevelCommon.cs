@@ -64,6 +64,7 @@ public class VallevelCommon : MonoBehaviour
 
     public enum statusEnum
     {
+        None,
         Borning,
         Normal,
         Moving,

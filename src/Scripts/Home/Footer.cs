@@ -30,7 +30,7 @@ namespace Scripts.Home
 
         void Awake()
         {
-            RefManager.actionManager.ButtonClick(homePageBtnOnClick, this.homePageBtn);
+            RefManager.actionManager.ButtonClick(delegate { homePageBtnOnClick(); }, this.homePageBtn);
             RefManager.actionManager.ButtonClick(shopPageBtnOnClick, this.shopPageBtn);
             RefManager.actionManager.ButtonClick(guidePageBtnOnClick, this.guidePageBtn);
             RefManager.actionManager.ButtonClick(adPageBtnOnClick, this.adPageBtn);

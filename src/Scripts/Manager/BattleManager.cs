@@ -6,7 +6,6 @@ using System.Linq;
 using Scripts.Home.PopContent;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using Scripts.User;
 
 namespace Scripts.Manager
 {

@@ -146,7 +146,7 @@ namespace Scripts.Manager {
 			return _popup;
 		}
 
-		public Popup PushPopupPage(string title, string message, PopupDefaultContentA.ButtonCallBack okButton, string okContent = "OK"){
+		public Popup PushPopupPage(string title, string message, PopupDefaultContentA.ButtonCallBack okButton = null, string okContent = "OK"){
 			if (_popup == null) {
 				_popup = RefManager.resourceManager.LoadPrefab<Popup> ("Popup");
 				_popup.transform.SetParent (GameObject.FindGameObjectWithTag ("MainScreen").transform, false);

@@ -3,7 +3,6 @@ namespace Scripts.Manager
     using UnityEngine;
     using UnityEngine.UI;
     using Scripts.Home.Tutorial;
-    using Scripts.Home.Popup;
 
     /// <summary>
     /// Drives the opening tutorial as a per-frame state machine keyed on the player's saved

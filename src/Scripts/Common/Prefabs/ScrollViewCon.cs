@@ -3,7 +3,6 @@ using Scripts.Manager;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Scripts.Const;
 using Scripts.Common.Prefabs;
 
 namespace Scripts.Common.Prefabs

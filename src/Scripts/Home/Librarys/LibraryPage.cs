@@ -62,8 +62,8 @@ namespace Scripts.Home.Librarys
                 // up by appeBoss.reason.
                 bodyStr += string.Format(RefManager.lanManager.Text(appeBoss.isWin ? LanguageJP.Lib_Boss_Time_Win_Txt : LanguageJP.Lib_Boss_Time_Lose_Txt),
                     time.Month, time.Day, time.ToString("T"),
-                    appeBoss.deadCount.ToString(), MasterHeroe.instatnce.AllDic[appeBoss.currentHero.ToString()].Name,
-                    appeBoss.isWin ? MasterBoss.instatnce.AllDic[bossID].Name : RefManager.lanManager.Text(LanguageJP.Boss_Fail_Reason[appeBoss.reason]));
+                    appeBoss.deadCount.ToString(), MasterTableBase<MasterHeroe>.instatnce.AllDic[appeBoss.currentHero.ToString()].Name,
+                    appeBoss.isWin ? MasterTableBase<MasterBoss>.instatnce.AllDic[bossID].Name : RefManager.lanManager.Text(LanguageJP.Boss_Fail_Reason[appeBoss.reason]));
             }
             libBossContentTxt.text = bodyStr;
             // Width stays fixed at 1200 while height follows preferredHeight, so the content rect
@@ -100,7 +100,7 @@ namespace Scripts.Home.Librarys
             switch (pageType)
             {
                 case libScrollPage.Item:
-                    foreach (var masterItem in MasterItem.instatnce.AllList)
+                    foreach (var masterItem in MasterTableBase<MasterItem>.instatnce.AllList)
                     {
                         var mMaster = masterItem;
                         var go = RefManager.resourceManager.LoadPrefab<LibScrollItem>("LibScrollItem");
@@ -116,7 +116,7 @@ namespace Scripts.Home.Librarys
                     break;
 
                 case libScrollPage.Heroe:
-                    foreach (var masterHeroe in MasterHeroe.instatnce.AllList)
+                    foreach (var masterHeroe in MasterTableBase<MasterHeroe>.instatnce.AllList)
                     {
                         var mMaster = masterHeroe;
                         var go = RefManager.resourceManager.LoadPrefab<LibScrollItem>("LibHeroScrollItem");
@@ -138,7 +138,7 @@ namespace Scripts.Home.Librarys
                 case libScrollPage.Vallevel:
                     // モンスター
                     var playerUnlockMonster = RefManager.player.unlockVallevel;
-                    foreach (var masterMonster in MasterMonster.instatnce.AllList)
+                    foreach (var masterMonster in MasterTableBase<MasterMonster>.instatnce.AllList)
                     {
                         var mMaster = masterMonster;
                         var go = RefManager.resourceManager.LoadPrefab<LibScrollItem>("LibScrollItem");
@@ -154,9 +154,9 @@ namespace Scripts.Home.Librarys
                     }
                     // Event bosses are appended after the monsters on the same page, unlocked per
                     // event ID but showing the boss's master data.
-                    foreach (var masterEvent in MasterEvent.instatnce.AllList)
+                    foreach (var masterEvent in MasterTableBase<MasterEvent>.instatnce.AllList)
                     {
-                        var mMaster = MasterBoss.instatnce.AllDic[masterEvent.BossID];
+                        var mMaster = MasterTableBase<MasterBoss>.instatnce.AllDic[masterEvent.BossID];
                         var go = RefManager.resourceManager.LoadPrefab<LibScrollItem>("LibScrollItem");
                         if (RefManager.player.unlockEvent.Contains(masterEvent.ID))
                         {

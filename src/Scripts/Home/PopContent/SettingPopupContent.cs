@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Scripts.Manager;
-using Scripts.Data;
-using Scripts.RefData;
 
 namespace Scripts.Home.PopContent {
     /// <summary>
