@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Scripts.Manager;
@@ -56,6 +57,22 @@ public sealed class World : IDisposable
     }
 
     public string Screen() { return Host.Screen(); }
+
+    /// <summary>The active components of that type in the scene, in hierarchy order.</summary>
+    public static List<T> All<T>()
+    {
+        var found = new List<T>();
+        foreach (var root in Engine.Roots) Collect(root, found);
+        return found;
+    }
+
+    static void Collect<T>(Transform t, List<T> found)
+    {
+        if (!t.gameObject.activeInHierarchy) return;
+        var c = t.GetComponent<T>();
+        if (c != null) found.Add(c);
+        for (int i = 0; i < t.childCount; i++) Collect(t.GetChild(i), found);
+    }
 
     public void Dispose()
     {
