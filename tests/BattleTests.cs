@@ -37,7 +37,9 @@ public class BattleTests
             Assert.True(spawned.Count(m => m.MonStatus == VallevelCommon.statusEnum.Deathing) <= 2);
             w.Wait(20);
             Assert.True(World.Player.exp >= 25);
-            Assert.Equal(((int)World.Player.exp).ToString() + "/100", Header(w, "headerExpTxt"));
+            World.Player.exp = 42;
+            World.Player.AddPoint(7);
+            Assert.Equal(("42/100", "107G"), (Header(w, "headerExpTxt"), Header(w, "headerPointTxt")));
 
             for (int i = 0; i < 120 && RefManager.battleManager.items.Count == 0; i++) w.Wait(1);
             w.Tap("Item/023Branch");
