@@ -78,7 +78,7 @@ public class GameHost
 
     T Find<T>(string name, Func<T, bool> usable) where T : Behaviour
     {
-        foreach (var t in Engine.Roots.SelectMany(Walk))
+        foreach (var t in Shown())
         {
             var c = t.GetComponent<T>();
             if (t.name == name && c != null && c.isActiveAndEnabled && usable(c)) return c;
@@ -87,6 +87,8 @@ public class GameHost
     }
 
     /// <summary>Active objects in drawing order; an object moved off the screen (as the hidden battle is) is left out.</summary>
+    public static System.Collections.Generic.IEnumerable<Transform> Shown() { return Engine.Roots.SelectMany(Walk); }
+
     static System.Collections.Generic.IEnumerable<Transform> Walk(Transform t)
     {
         if (!t.gameObject.activeInHierarchy || Math.Abs(t.localPosition.x) > UnityEngine.Screen.width) yield break;
@@ -101,7 +103,7 @@ public class GameHost
     public string Screen()
     {
         var sb = new StringBuilder();
-        foreach (var t in Engine.Roots.SelectMany(Walk))
+        foreach (var t in Shown())
         {
             var shown = new StringBuilder();
             var button = t.GetComponent<Button>();

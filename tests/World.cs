@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Scripts.Manager;
 using UnityEngine;
@@ -58,20 +59,10 @@ public sealed class World : IDisposable
 
     public string Screen() { return Host.Screen(); }
 
-    /// <summary>The active components of that type in the scene, in hierarchy order.</summary>
+    /// <summary>The components of that type on what the screen shows, in hierarchy order.</summary>
     public static List<T> All<T>()
     {
-        var found = new List<T>();
-        foreach (var root in Engine.Roots) Collect(root, found);
-        return found;
-    }
-
-    static void Collect<T>(Transform t, List<T> found)
-    {
-        if (!t.gameObject.activeInHierarchy) return;
-        var c = t.GetComponent<T>();
-        if (c != null) found.Add(c);
-        for (int i = 0; i < t.childCount; i++) Collect(t.GetChild(i), found);
+        return GameHost.Shown().Select(t => t.GetComponent<T>()).Where(c => c != null).ToList();
     }
 
     public void Dispose()

@@ -143,10 +143,7 @@ namespace UnityEngine
             _transform = new RectTransform { go = this };
             components.Add(_transform);
             if (inScene) Engine.rootTransforms.Add(_transform);
-            else asset = true;
         }
-
-        internal bool asset;
 
         public Transform transform { get { return _transform; } }
         public GameObject gameObject { get { return this; } }
@@ -155,7 +152,7 @@ namespace UnityEngine
 
         public bool activeInHierarchy
         {
-            get { return !asset && !destroyed && selfActive && (_transform._parent == null || _transform._parent.go.activeInHierarchy); }
+            get { return !destroyed && selfActive && (_transform._parent == null || _transform._parent.go.activeInHierarchy); }
         }
 
         public void SetActive(bool value)
