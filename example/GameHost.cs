@@ -36,7 +36,7 @@ public class GameHost
         switch (parts[0])
         {
             case "wait": Wait(double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); return string.Empty;
-            case "tap": return Tap(line.Trim().Substring(4).Trim());
+            case "tap": return parts.Length > 2 && int.TryParse(parts[2], out var n) ? Tap(parts[1], n) : Tap(line.Trim().Substring(4).Trim());
             case "type": return Type(parts[1], parts.Length > 2 ? parts[2] : string.Empty);
             case "screen": return Screen();
             case "pause": Engine.ApplicationPause(true); return string.Empty;
@@ -59,31 +59,30 @@ public class GameHost
         }
     }
 
-    /// <summary>Clicks the first active, interactable Button of that name.</summary>
-    public string Tap(string name)
+    /// <summary>Clicks the Nth (1 is the first) active, interactable Button of that name, in the order Screen lists them.</summary>
+    public string Tap(string name, int n = 1)
     {
-        var button = Find<Button>(name, b => b.interactable);
-        if (button == null) return "no button " + name;
+        var button = Find<Button>(name, b => b.interactable).Skip(n - 1).FirstOrDefault();
+        if (button == null) return "no button " + name + (n == 1 ? "" : " " + n);
         Engine.Run(() => button.onClick.Invoke());
         return string.Empty;
     }
 
     public string Type(string name, string text)
     {
-        var field = Find<InputField>(name, f => true);
+        var field = Find<InputField>(name, f => true).FirstOrDefault();
         if (field == null) return "no input field " + name;
         Engine.Run(() => field.text = text);
         return string.Empty;
     }
 
-    T Find<T>(string name, Func<T, bool> usable) where T : Behaviour
+    System.Collections.Generic.IEnumerable<T> Find<T>(string name, Func<T, bool> usable) where T : Behaviour
     {
         foreach (var t in Shown())
         {
             var c = t.GetComponent<T>();
-            if (t.name == name && c != null && c.isActiveAndEnabled && usable(c)) return c;
+            if (t.name == name && c != null && c.isActiveAndEnabled && usable(c)) yield return c;
         }
-        return null;
     }
 
     /// <summary>Active objects in drawing order; an object moved off the screen (as the hidden battle is) is left out.</summary>

@@ -18,6 +18,7 @@ namespace UnityEngine
         static readonly List<Object> toDestroy = new List<Object>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static int frameCount;
+        static bool paused;
 
         /// <summary>Which views (src/Resources/Prefabs/NAME.prefab) make up each scene, in order; the host fills it.</summary>
         public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>();
@@ -40,14 +41,17 @@ namespace UnityEngine
             Errors.Clear();
             Scenes.Clear();
             frameCount = 0;
+            paused = false;
             Time.time = 0;
             Application.targetFrameRate = -1;
             Application.loadedLevelName = string.Empty;
         }
 
-        /// <summary>Runs one frame: Start, Update, due invokes, coroutines, end of frame, then pending destroys.</summary>
+        /// <summary>Runs one frame: Start, Update, due invokes, coroutines, end of frame, then pending destroys.
+        /// A paused application is suspended: it runs no frame until it resumes.</summary>
         public static void Frame()
         {
+            if (paused) return;
             frameCount++;
             Time.time += Time.deltaTime;
             foreach (var b in behaviours.ToArray())
@@ -82,7 +86,11 @@ namespace UnityEngine
             foreach (var o in dead) DestroyNow(o);
         }
 
-        public static void ApplicationPause(bool pause) { Broadcast("OnApplicationPause", pause); }
+        public static void ApplicationPause(bool pause)
+        {
+            paused = pause;
+            Broadcast("OnApplicationPause", pause);
+        }
 
         public static void ApplicationQuit() { Broadcast("OnApplicationQuit"); }
 
