@@ -171,9 +171,9 @@ namespace UnityEngine
         internal static void Reparent(Transform t, Transform parent)
         {
             if (t.go.destroyed || t._parent == parent) return;
-            (t._parent != null ? t._parent.children : rootTransforms).Remove(t);
+            t.Siblings.Remove(t);
             t._parent = parent;
-            (parent != null ? parent.children : rootTransforms).Add(t);
+            t.Siblings.Add(t);
             RefreshTree(t.go);
         }
 
@@ -189,8 +189,7 @@ namespace UnityEngine
             {
                 go.selfActive = false;
                 RefreshTree(go);
-                var t = go.transform;
-                (t._parent != null ? t._parent.children : rootTransforms).Remove(t);
+                go.transform.Siblings.Remove(go.transform);
                 MarkDestroyed(go);
             }
             else if (obj is Component c)

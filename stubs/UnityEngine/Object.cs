@@ -97,7 +97,7 @@ namespace UnityEngine
         /// <summary>There are no world coordinates here, so worldPositionStays changes nothing.</summary>
         public void SetParent(Transform parent, bool worldPositionStays) { Engine.Reparent(this, parent); }
 
-        List<Transform> Siblings { get { return _parent != null ? _parent.children : Engine.rootTransforms; } }
+        internal List<Transform> Siblings { get { return _parent != null ? _parent.children : Engine.rootTransforms; } }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public int GetSiblingIndex() { return Siblings.IndexOf(this); }
@@ -162,12 +162,7 @@ namespace UnityEngine
             Engine.RefreshTree(this);
         }
 
-        public T GetComponent<T>()
-        {
-            foreach (var c in components)
-                if (!c.destroyed && c is T t) return t;
-            return default(T);
-        }
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
         internal Component GetComponent(Type type)
         {
