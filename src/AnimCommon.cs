@@ -16,7 +16,7 @@ public class AnimCommon : UnityEngine.MonoBehaviour
     }
     public delegate void AnimCallback(AnimType t);
     public delegate void FrameCallback(float currentNumber);
-    private float deltaTime;
+    private float deltaTime { get { return UnityEngine.Time.deltaTime; } }
     private UnityEngine.Animation _anim;
     private UnityEngine.Animator _animator;
     private System.Collections.Generic.List<AnimType> anims = new System.Collections.Generic.List<AnimType>();
@@ -26,10 +26,6 @@ public class AnimCommon : UnityEngine.MonoBehaviour
         if (anim == null)
         {
             anim = obj.AddComponent<AnimCommon>();
-            // The per-frame step is targetFrameRate/1000, not elapsed time, so with a target of 60
-            // each Update adds 0.06 and a 1.2 second fade takes 20 frames regardless of real frame
-            // time.
-            anim.deltaTime = (float)UnityEngine.Application.targetFrameRate / 1000;
         }
         return anim;
     }
@@ -121,12 +117,13 @@ public class AnimCommon : UnityEngine.MonoBehaviour
         anims.Add(AnimType.PosT);
         callbackPos = callback;
         this.endPos = endPos;
+        endTrs = null;
         // Despite the name, timePos is a distance per frame passed to MoveTowards, not a duration.
         speedPos = timePos;
     }
     /// <summary>
-    /// Follows endTrs each frame, so the target moves if that transform moves; endTrs stays set and
-    /// overrides endPos in later calls.
+    /// Follows endTrs each frame, so the target moves if that transform moves, until the next
+    /// AddAnimPos with a plain position clears it.
     /// </summary>
     public void AddAnimPos(UnityEngine.Transform endTrs, UnityEngine.Vector3 offset, float timePos, AnimCallback callback = null)
     {
@@ -212,14 +209,20 @@ public class AnimCommon : UnityEngine.MonoBehaviour
     }
     AnimCallback callbackRotate;
     /// <summary>
-    /// Requires an Animation component in _anim; endPos and timeRotate are not used, the clip
-    /// always swings between -45 and 45 degrees on z over 0.3 seconds.
+    /// Plays on the object's Animation component, added when it has none; endPos and timeRotate
+    /// are not used, the clip always swings between -45 and 45 degrees on z over 0.3 seconds.
     /// </summary>
     public void AddAnimRotate(UnityEngine.Vector3 endPos, float timeRotate, AnimCallback callback = null)
     {
         anims.Remove(AnimType.Rotate);
         anims.Add(AnimType.Rotate);
         callbackRotate = callback;
+        if (_anim == null)
+        {
+            _anim = this.GetComponent<UnityEngine.Animation>();
+            if (_anim == null)
+                _anim = gameObject.AddComponent<UnityEngine.Animation>();
+        }
         var clip00 = _anim.GetClip("Rotate");
         if (clip00 != null)
             _anim.RemoveClip(clip00);
@@ -332,7 +335,7 @@ public class AnimCommon : UnityEngine.MonoBehaviour
         startSc = transform.localScale;
     }
     /// <summary>
-    /// Same fixed-step clamping as the fade; scale reaches endSc exactly once t is 1.
+    /// Same clamping as the fade; scale reaches endSc exactly once t is 1.
     /// </summary>
     private void ScaleAction()
     {

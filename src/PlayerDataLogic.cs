@@ -173,7 +173,7 @@ public class PlayerDataLogic {
     public List<string> unlockVallevel
     {
         get { return _unlockVallevel; }
-        set { RefrashLibPage(); _unlockVallevel = value; }
+        set { _unlockVallevel = value; RefrashLibPage(); }
     }
 
     private List<bool> _futureBossPro = new List<bool>();
@@ -242,7 +242,7 @@ public class PlayerDataLogic {
     public List<string> unlockItem
     {
         get { return _unlockItem; }
-        set { RefrashLibPage(); _unlockItem = value; }
+        set { _unlockItem = value; RefrashLibPage(); }
     }
 
     /// <summary>
@@ -422,7 +422,7 @@ public class PlayerDataLogic {
     public bool UnlockEvent(string eventID)
     {
         int cost = MasterTableBase<MasterEvent>.instatnce.AllDic[eventID].CostPoint;
-        if (cost > point)
+        if (cost > point || unlockEvent.Contains(eventID))
         {
             return false;
         }
@@ -538,7 +538,7 @@ public class PlayerDataLogic {
     /// <returns>成功したかどうか</returns>
     public bool UseItem(string itemID, int count = 1)
     {
-        if (this.handleItem.ContainsKey(itemID) && this.handleItem[itemID] > 0)
+        if (this.handleItem.ContainsKey(itemID) && this.handleItem[itemID] >= count)
         {
             this.handleItem[itemID] -= count;
             if (this.handleItem[itemID] == 0)
@@ -773,6 +773,7 @@ public class PlayerDataLogic {
         nextDatas.needRefrashHeader = this.needRefrashHeader;
         nextDatas.lastEventDates = this.lastEventDates;
         nextDatas.maxTapCount = this.maxTapCount;
+        nextDatas.speedUp = this.speedUp;
         nextDatas.InitBloodline();
         return nextDatas;
     }
@@ -796,9 +797,10 @@ public class PlayerDataLogic {
         {
             this.gameEndTime = DateTime.Now;
             var bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-            var file = System.IO.File.Open(Application.persistentDataPath + "/game.dat", System.IO.FileMode.Create);
-            bf.Serialize(file, this);
-            file.Close();
+            using (var file = System.IO.File.Open(Application.persistentDataPath + "/game.dat", System.IO.FileMode.Create))
+            {
+                bf.Serialize(file, this);
+            }
         }
         catch (Exception)
         {
@@ -819,9 +821,10 @@ public class PlayerDataLogic {
             if (System.IO.File.Exists(Application.persistentDataPath + "/game.dat"))
             {
                 var bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                var file = System.IO.File.Open(Application.persistentDataPath + "/game.dat", System.IO.FileMode.Open);
-                sd = (PlayerDataLogic)bf.Deserialize(file);
-                file.Close();
+                using (var file = System.IO.File.Open(Application.persistentDataPath + "/game.dat", System.IO.FileMode.Open))
+                {
+                    sd = (PlayerDataLogic)bf.Deserialize(file);
+                }
             }
         }
         catch (Exception)

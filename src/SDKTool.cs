@@ -51,13 +51,14 @@ public class SDKTool : MonoBehaviour {
 		{
 			using (AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
 			{
-				var obj_plugin = new AndroidJavaObject("com.sdk.PushPlugin");
-
-				// An id of 0 is replaced with a random one in [0, 10000000).
-				if (id == 0) {
-					id = UnityEngine.Random.Range (0, 10000000);
+				using (AndroidJavaObject obj_plugin = new AndroidJavaObject("com.sdk.PushPlugin"))
+				{
+					// An id of 0 is replaced with a random one in [0, 10000000).
+					if (id == 0) {
+						id = UnityEngine.Random.Range (0, 10000000);
+					}
+					obj_plugin.CallStatic ("AddNotification", obj_Activity,message,(int)second,id);
 				}
-				obj_plugin.CallStatic ("AddNotification", obj_Activity,message,(int)second,id);
 			}
 		}
 	}
@@ -73,9 +74,10 @@ public class SDKTool : MonoBehaviour {
 		{
 			using (AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
 			{
-				var obj_plugin = new AndroidJavaObject("com.sdk.PushPlugin");
-
-				obj_plugin.CallStatic ("RemoveNotification",obj_Activity,ids);
+				using (AndroidJavaObject obj_plugin = new AndroidJavaObject("com.sdk.PushPlugin"))
+				{
+					obj_plugin.CallStatic ("RemoveNotification",obj_Activity,ids);
+				}
 			}
 		}
 	}

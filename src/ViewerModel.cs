@@ -103,8 +103,8 @@ public class MasterHeroe : MasterBase {
 		return l;
 	}
 	/// <summary>
-	/// Items and counts are matched by position after the "0" tokens are dropped. For example,
-	/// "a_0_b" with counts "1_2_3" gives {a:1, b:2}. A repeated item ID throws, and so do fewer
+	/// Each item takes the count of its own column, and the "0" tokens are dropped. For example,
+	/// "a_0_b" with counts "1_2_3" gives {a:1, b:3}. A repeated item ID throws, and so do fewer
 	/// counts than items.
 	/// </summary>
 	public Dictionary<string,int> AccessItemCounts()
@@ -114,7 +114,7 @@ public class MasterHeroe : MasterBase {
 		var c = AccessItemCount ();
 
 		for (int j = 0; j < l.Count; j++) {
-			d.Add (l [j], c[j]);
+			d.Add (l [j], c[System.Array.IndexOf (ItemID.Split ('_'), l [j])]);
 		}
 		return d;
 	}
@@ -326,12 +326,12 @@ public class MasterBase
 		}
 		else if(prop.PropertyType == typeof(float))
 		{
-			prop.SetValue(this, float.Parse(value), null);
+			prop.SetValue(this, float.Parse(value, System.Globalization.CultureInfo.InvariantCulture), null);
 
 		}
 		else if(prop.PropertyType == typeof(double))
 		{
-			prop.SetValue(this, double.Parse(value), null);
+			prop.SetValue(this, double.Parse(value, System.Globalization.CultureInfo.InvariantCulture), null);
 
 		}	
 		else if(prop.PropertyType == typeof(bool))

@@ -142,6 +142,31 @@ public class BattleTests
             p.exp = p.expMax;
             Assert.False(p.CanLevelUp());
             Assert.True(p.IsMaxLevel());
+
+            var hero = new MasterHeroe();
+            hero.Load(new Dictionary<string, string> { { "ItemID", "0_2_3" }, { "ItemCount", "0_1_4" } });
+            Assert.Equal(new Dictionary<string, int> { { "2", 1 }, { "3", 4 } }, hero.AccessItemCounts());
+        }
+    }
+
+    [Fact]
+    public void TweensRunOnTheClockAndMoveToTheLastTargetGiven()
+    {
+        using (var w = World.AfterTutorial())
+        {
+            var img = new GameObject("fade").AddComponent<Image>();
+            var anim = AnimCommon.GetAnim(img.gameObject);
+            anim.AddAnimAlpah(new Color(1, 1, 1, 0), 1);
+            w.Wait(0.5);
+            Assert.InRange(img.color.a, 0.4f, 0.6f);
+
+            var target = new GameObject("target");
+            target.transform.localPosition = new Vector3(100, 0, 0);
+            anim.AddAnimPos(target.transform, Vector3.zero, 1000);
+            w.Wait(0.1);
+            anim.AddAnimPos(new Vector3(-50, 0, 0), 1000);
+            w.Wait(0.1);
+            Assert.Equal(-50f, img.transform.localPosition.x);
         }
     }
 
@@ -226,6 +251,11 @@ public class BattleTests
             bm.InitFGBossLogic();
             events = Enumerable.Range(0, 1000).Select(i => bm.GetFGBossLogicEvent().ID).ToList();
             Assert.InRange(events.Count(id => id == "1"), 480, 630);
+            World.Player.unlockEvent.Remove("2");
+            World.Player.unlockEvent.Add("3");
+            bm.InitFGBossLogic();
+            events = Enumerable.Range(0, 5000).Select(i => bm.GetFGBossLogicEvent().ID).ToList();
+            Assert.InRange(events.Count(id => id == "3"), 1500, 1850);
         }
     }
 

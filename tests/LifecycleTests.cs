@@ -88,14 +88,15 @@ public class LifecycleTests
     [Fact]
     public void PausingSchedulesTheNoticesAndKeepsTheSimulatedBosses()
     {
-        using (var w = World.AfterTutorial(p => { p.CatchItem("2"); p.unlockEvent.Add("1"); p.FireEvent("1"); }))
+        using (var w = World.AfterTutorial(p => { p.CatchItem("2"); p.unlockEvent.Add("1"); p.FireEvent("1"); p.unlockEvent.Add("2"); p.FireEvent("2"); }))
         {
             w.Host.Command("pause");
             var lines = w.Out.ToString().Split('\n').Where(l => l.StartsWith("[Android]")).ToList();
             Assert.Equal("[Android] com.sdk.PushPlugin.RemoveNotification(com.unity3d.player.UnityPlayer.currentActivity, \"10001_10011_10012_10021_10031_10032\")", lines[0]);
             Assert.Contains("AddNotification(com.unity3d.player.UnityPlayer.currentActivity, \"" + LanguageJP.LevelUpID + "\", 90", w.Out.ToString());
             Assert.Contains(lines, l => l.Contains("\"" + LanguageJP.ItemID2 + "\"") && l.EndsWith(", 10032)"));
-            Assert.Contains(lines, l => l.Contains("\"" + LanguageJP.EventID + "\", 180") && l.EndsWith(", 10001)"));
+            Assert.Contains(lines, l => l.Contains("\"" + LanguageJP.EventID + "\", 180") && l.EndsWith(", 10011)"));
+            Assert.Contains(lines, l => l.Contains("\"" + LanguageJP.EventID + "\", 360") && l.EndsWith(", 10012)"));
             Assert.Equal(100, World.Player.futureBossPro.Count);
             Assert.Equal(100, PlayerDataLogic.Load().futureBossPro.Count);
         }

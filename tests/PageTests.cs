@@ -163,8 +163,11 @@ public class PageTests
         using (var w = World.AfterTutorial())
         {
             w.Tap("twitterBtn");
-            Assert.Equal(20f, RefManager.battleManager.speedUpHero);
+            w.Tap("cancleBtn");
+            Assert.Equal(1f, RefManager.battleManager.speedUpHero);
+            w.Tap("twitterBtn");
             w.Tap("okBtn");
+            Assert.Equal(20f, RefManager.battleManager.speedUpHero);
             Assert.Matches("\\[Twitter\\] post \".*【1回】.*\" image [1-9][0-9]* bytes", w.Out.ToString());
 
             var composer = RefManager.resourceManager.LoadPrefab<TwitterPopupContent>("PopupContents/TwitterPopupContent");

@@ -48,6 +48,10 @@ public class RuleTests
             am.AddAllowBtn(new KeyValuePair<Button, ActionManager.BtnCallBack>(a, null));
             a.onClick.Invoke();
             Assert.Equal(4, clicksA);
+
+            am.SetAllowBtn(new KeyValuePair<Button, ActionManager.BtnCallBack>(b, () => am.ClearAllowBtn()));
+            b.onClick.Invoke();
+            Assert.Equal(3, clicksB);
         }
     }
 
@@ -89,6 +93,10 @@ public class RuleTests
             Assert.Null(popup.contentObj);
             Assert.False(popup.gameObject.activeSelf);
             Assert.Null(pm.PopPopupPage(true).contentObj);
+
+            pm.PushPopupPage("A", "a");
+            pm.PushPopupPage("B", "b", () => { }, () => { });
+            Assert.Equal("a", pm.PopPopupPage().contentObj.GetComponent<Scripts.Home.PopContent.PopupDefaultContentA>().message.text);
         }
     }
 

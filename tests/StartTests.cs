@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Scripts.Manager;
@@ -10,8 +11,12 @@ public class StartTests
     [Fact]
     public void LaunchShowsHomePageWithHeaderAndStoryThenSaves()
     {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         using (var w = new World())
         {
+            CultureInfo.CurrentCulture = culture;
+            Assert.Equal(3f, MasterTableBase<MasterHeroe>.instatnce.AllDic["1"].MaxExpSpeed);
             w.Wait(3);
             var screen = w.Screen();
             Assert.Contains("headerRankTxt: \"ランク　剣士\"", screen);

@@ -65,7 +65,7 @@ namespace UnityEngine
         public Texture2D texture { get; }
     }
 
-    public class Texture { }
+    public class Texture : Object { }
 
     public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 

@@ -71,9 +71,6 @@ namespace Scripts.Home
 
             RefManager.pageManager.PushPopupPage("スクリーンショット", "スクリーンショットを投稿しますか？", OK, delegate { }, "OK", "Cancle");
             
-            // The speed-up is granted on showing the popup, before the player confirms or cancels.
-            RefManager.battleManager.AddSpeedUp(30);
-
         }
 
 
@@ -92,7 +89,13 @@ namespace Scripts.Home
 
 
             // The shown count is deadCount plus one, so a player with 0 deaths posts 1.
-            TwitterAPI.Instance.PostTwitter(string.Format(RefManager.lanManager.Text(LanguageJP.Home_Twitter_DefStr_Txt), (RefManager.player.deadCount+1).ToString()), delegate { }, screenShot.EncodeToPNG());
+            // Only a successful post grants the speed-up.
+            TwitterAPI.Instance.PostTwitter(string.Format(RefManager.lanManager.Text(LanguageJP.Home_Twitter_DefStr_Txt), (RefManager.player.deadCount+1).ToString()), (b) => {
+                if (b) {
+                    RefManager.battleManager.AddSpeedUp(30);
+                }
+            }, screenShot.EncodeToPNG());
+            Destroy(screenShot);
         }
         #endregion
     }

@@ -27,10 +27,11 @@ namespace Scripts.Manager
         /// <summary>
         /// With no allow lists every button works; otherwise only listed buttons run, followed by
         /// their extra callback. A button listed both by reference and by name runs its action
-        /// twice.
+        /// twice. Whether the lists are empty is read before any action, which may clear them.
         /// </summary>
         public void ButtonClickHandle(UnityAction ua, Button btn)
         {
+            bool noAllowList = _allowBtnNames.Count == 0 && _allowBtns.Count == 0;
             if (_allowBtns.Count > 0 && _allowBtns.ContainsKey(btn))
             {
                 ua();
@@ -47,7 +48,7 @@ namespace Scripts.Manager
                     _allowBtnNames[btn.name]();
                 }
             }
-            if (_allowBtnNames.Count == 0 && _allowBtns.Count == 0)
+            if (noAllowList)
             {
                 ua();
             }

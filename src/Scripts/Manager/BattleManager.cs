@@ -557,7 +557,8 @@ namespace Scripts.Manager
 
         /// <summary>
         /// Scales the boss weights so the last bound is 1000. Example: weights 1 and 3 give a
-        /// factor of 250 and bounds 250 and 1000.
+        /// factor of 250 and bounds 250 and 1000. Bounds are rounded, so float sums such as
+        /// 999.99994 still end at 1000.
         /// </summary>
         public void InitFGBossLogic()
         {
@@ -579,7 +580,7 @@ namespace Scripts.Manager
                 if (RefManager.player.unlockEvent.Contains(kvp.Value.EventID))
                 {
                     nowPro += kvp.Value.Pro * proAmount;
-                    this.fgBossLogic.Add(kvp.Value.EventID, nowPro);
+                    this.fgBossLogic.Add(kvp.Value.EventID, Mathf.Round(nowPro));
                 }
             }
             // With nothing unlocked, the boss table entry "1" is used alone, with a bound of 1000.
@@ -588,7 +589,7 @@ namespace Scripts.Manager
                 proAmount = MasterTableBase<MasterFgBoss>.instatnce.AllDic["1"].Pro;
                 proAmount = 1000 / proAmount;
                 nowPro = MasterTableBase<MasterFgBoss>.instatnce.AllDic["1"].Pro * proAmount;
-                this.fgBossLogic.Add(MasterTableBase<MasterFgBoss>.instatnce.AllDic["1"].EventID, nowPro);
+                this.fgBossLogic.Add(MasterTableBase<MasterFgBoss>.instatnce.AllDic["1"].EventID, Mathf.Round(nowPro));
             }
         }
 

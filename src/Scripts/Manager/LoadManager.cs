@@ -62,8 +62,8 @@ namespace Scripts.Manager
 			}
 
 			// Runs at most one step per frame, and only when a step has advanced _nextStep since
-			// the last frame.
-			if (_currentStep != _nextStep) {
+			// the last frame, or when ShowHomePage is still waiting for the footer.
+			if (_currentStep != _nextStep || _nextStep == LoadStep.ShowHomePage) {
 				_currentStep = _nextStep;
 				switch (_currentStep) {
 				case LoadStep.Start:

@@ -152,10 +152,9 @@ namespace Scripts.Manager {
 				_popup.transform.SetParent (GameObject.FindGameObjectWithTag ("MainScreen").transform, false);
 			}
 			_popup.gameObject.SetActive (true);
-			// The default content object is shared by both default overloads, so pushing a default
-			// popup on top of another default popup reuses the same object and overwrites its text
-			// and callbacks.
-			if (_defaultContentA == null) {
+			// The default content object is shared by both default overloads; while it is shown or
+			// stacked, a new one is loaded so the earlier dialog keeps its text and callbacks.
+			if (_defaultContentA == null || _popup.contentObj == _defaultContentA.gameObject || _stackContents.Contains (_defaultContentA.gameObject)) {
 				_defaultContentA = RefManager.resourceManager.LoadPrefab<PopupDefaultContentA> ("PopupDefaultContentA");
 			}
 			if (_popup.contentObj != null) {
@@ -175,7 +174,7 @@ namespace Scripts.Manager {
 				_popup.transform.SetParent (GameObject.FindGameObjectWithTag ("MainScreen").transform, false);
 			}
 			_popup.gameObject.SetActive (true);
-			if (_defaultContentA == null) {
+			if (_defaultContentA == null || _popup.contentObj == _defaultContentA.gameObject || _stackContents.Contains (_defaultContentA.gameObject)) {
 				_defaultContentA = RefManager.resourceManager.LoadPrefab<PopupDefaultContentA> ("PopupDefaultContentA");
 			}
 			if (_popup.contentObj != null) {

@@ -117,13 +117,13 @@ namespace Scripts.Manager
 			minSeconds.Sort();
 			if (minSeconds.Count > 0) {
 				SDKTool.Instance.AddNotification(
-					RefManager.lanManager.Text (LanguageJP.EventID), minSeconds [0], int.Parse(LevelUpID)
+					RefManager.lanManager.Text (LanguageJP.EventID), minSeconds [0], int.Parse(EventID1)
 				);
 				minSeconds.RemoveAt (0);
 			}
 			if (minSeconds.Count > 0) {
 				SDKTool.Instance.AddNotification(
-					RefManager.lanManager.Text (LanguageJP.EventID), minSeconds [0], int.Parse(LevelUpID)
+					RefManager.lanManager.Text (LanguageJP.EventID), minSeconds [0], int.Parse(EventID2)
 				);
 				minSeconds.RemoveAt (0);
 			}

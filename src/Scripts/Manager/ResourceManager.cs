@@ -161,10 +161,11 @@ namespace Scripts.Manager {
 			}
 			// Loads "Prefabs/Images/"+path only to read its sprite, then destroys the instance.
 			// The sprite is cached per path, so later calls never instantiate again.
-			var spriteRenderer = LoadPrefab<SpriteRenderer> ("Images/" + path);
+			var spriteObj = LoadPrefab ("Images/" + path);
+			var spriteRenderer = spriteObj.GetComponent<SpriteRenderer> ();
+			Destroy (spriteObj);
 			if (spriteRenderer != null) {
 				Sprite sprite = spriteRenderer.sprite;
-				Destroy (spriteRenderer.gameObject);
 				_spriteCache.Add (path, sprite);
 				return sprite;
 			}

@@ -156,7 +156,7 @@ namespace Scripts.Manager
             // step0Count grows by 0.6 per reveal and is truncated to an int, so roughly two
             // characters are added every three reveals; the +1 lets the last character show before
             // the wait starts.
-            if (step0Count <= this.storyText.Length + 1)
+            if (step0Count < this.storyText.Length + 1)
             {
                 // Reveals text only once 0.8 seconds have passed since the last line break;
                 // between breaks the timer stays above 0.8, so typing runs every frame.

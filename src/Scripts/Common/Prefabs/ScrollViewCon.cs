@@ -112,7 +112,8 @@ namespace Scripts.Common.Prefabs
         public void InitPage(PageBPCallback callback,float breakPoint = 0.8f)
         {
             pageBPCallback          = callback;
-            // Values from 0 to 1 are compared against the ScrollRect's normalized position.
+            // Values from 0 to 1 are compared against the scrolled share of the list: the
+            // normalized x, or 1 minus the normalized y, as a vertical list starts at y = 1.
             this.breakPoint         = breakPoint;
         }
 
@@ -142,7 +143,7 @@ namespace Scripts.Common.Prefabs
                 // The callback fires on every value change while the position is at or past
                 // breakPoint, so it can run many times in one scroll. loadedCount is passed as is
                 // and never updated in this class.
-                if (vec.y >= breakPoint && pageBPCallback != null)
+                if (1 - vec.y >= breakPoint && pageBPCallback != null)
                 {
                     pageBPCallback( loadedCount );
                 }
