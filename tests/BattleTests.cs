@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 3, 4 and 5: the idle battle, the boss fight and the evolution, and the rules they rest on.</summary>
+/// <summary>The idle battle, the boss fight and the evolution, and the rules they rest on.</summary>
 public class BattleTests
 {
     static List<VallevelCommon> Monsters()

@@ -6,7 +6,7 @@ using Scripts.Manager;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 11 and 12: save and resume, offline progress, notifications, ads and review.</summary>
+/// <summary>Save and resume, offline progress, notifications, ads and review.</summary>
 public class LifecycleTests
 {
     [Fact]

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 6 to 10: the shop, quests, library, sharing and settings, and the rules they rest on.</summary>
+/// <summary>The shop, quests, library, sharing and settings, and the rules they rest on.</summary>
 public class PageTests
 {
     static Action<PlayerDataLogic> Warrior(int gold)

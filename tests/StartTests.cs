@@ -5,7 +5,7 @@ using Scripts.Manager;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 and 2: launch and the opening tutorial.</summary>
+/// <summary>Launch and the opening tutorial.</summary>
 public class StartTests
 {
     [Fact]

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's object model (UnityEngine.Object, GameObject, Component, Behaviour,
 // MonoBehaviour, Transform, RectTransform): a plain in-memory scene, run by Engine, that lets the game's
-// scripts run without Unity. Only the members the game calls, behaving as Unity does where a job depends on it.
+// scripts run without Unity. Only the members the game calls, behaving as Unity does where the game depends on it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
