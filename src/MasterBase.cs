@@ -161,9 +161,7 @@ public class MasterEvent : MasterBase
         {
             // Data files store line breaks as a literal backslash n; this turns them into real
             // newlines. Throws if Desc is null.
-            string desc = this.Desc.Replace("\\n", "\n");
-
-            return string.Format("{0}", desc);
+            return this.Desc.Replace("\\n", "\n");
         }
     }
 

@@ -41,7 +41,7 @@ namespace Scripts.Home
             if (RefManager.player == null) return;
 
             headerExpTxt.text = ((int)RefManager.player.exp).ToString() + "/" + RefManager.player.expMax.ToString();
-            headerRankTxt.text = RefManager.lanManager.Text(LanguageJP.Header_Rank_Txt) + RefManager.player.rank.ToString();
+            headerRankTxt.text = RefManager.lanManager.Text(LanguageJP.Header_Rank_Txt) + RefManager.player.rank;
             headerPointTxt.text = RefManager.player.point.ToString() + "G";
             // The coin icon sits 80 px left of the gold text's width, so it moves as the number
             // gets longer.

@@ -687,7 +687,7 @@ namespace Scripts.Manager
                 // is added after the swap, so it lands on the new object.
                 RefManager.player = RefManager.player.Death();
                 RefManager.player.appeBoss.Add(appearBoss);
-                popupContent.InitData(ResourceManager.GetHeroIcon(RefManager.player.heroData.ID.ToString()), RefManager.lanManager.Text(LanguageJP.Boss_Result_Lose_Title_Txt), string.Format(RefManager.lanManager.Text(LanguageJP.Boss_Result_Lose_Desc_Txt), RefManager.lanManager.Text(LanguageJP.Boss_Fail_Reason[appearBoss.Value.reason])), false, appearBoss, () =>
+                popupContent.InitData(ResourceManager.GetHeroIcon(RefManager.player.heroData.ID), RefManager.lanManager.Text(LanguageJP.Boss_Result_Lose_Title_Txt), string.Format(RefManager.lanManager.Text(LanguageJP.Boss_Result_Lose_Desc_Txt), RefManager.lanManager.Text(LanguageJP.Boss_Fail_Reason[appearBoss.Value.reason])), false, appearBoss, () =>
                 {
                     RefManager.audioManager.BGMMute(false);
                     RefManager.footer.homePageBtnOnClick(true);
@@ -700,7 +700,7 @@ namespace Scripts.Manager
                 RefManager.audioManager.PlaySEAudio(AudioManager.eventSE, true);
                 KeyValuePair<string, PlayerDataLogic.BossAppear> appearBoss = new KeyValuePair<string, PlayerDataLogic.BossAppear>(eventData.ID, new PlayerDataLogic.BossAppear(DateTime.Now, true, 2));
                 RefManager.player.appeBoss.Add(appearBoss);
-                popupContent.InitData(ResourceManager.GetHeroIcon(RefManager.player.heroData.ID.ToString()), RefManager.lanManager.Text(LanguageJP.Boss_Result_Win_Title_Txt), RefManager.lanManager.Text(LanguageJP.Boss_Result_Win_Desc_Txt), true, appearBoss, () =>
+                popupContent.InitData(ResourceManager.GetHeroIcon(RefManager.player.heroData.ID), RefManager.lanManager.Text(LanguageJP.Boss_Result_Win_Title_Txt), RefManager.lanManager.Text(LanguageJP.Boss_Result_Win_Desc_Txt), true, appearBoss, () =>
                 {
                     RefManager.audioManager.BGMMute(false);
                     RefManager.footer.homePageBtnOnClick(true);
@@ -863,7 +863,7 @@ namespace Scripts.Manager
             }
             if (needRecord || RefManager.player.TwitterSpeedUp())
             {
-                this.speedUpTime = (float)second;
+                this.speedUpTime = second;
                 this.speedUpHero = 20f;
                 this.speedUpVallevel = 5f;
             }

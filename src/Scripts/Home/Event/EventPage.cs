@@ -164,7 +164,7 @@ namespace Scripts.Home.Event
                 // icon is read for the popup.
                 RefManager.player = RefManager.player.Death();
                 RefManager.audioManager.PlaySEAudio(AudioManager.diedSE, true);
-                resultpop.InitData(ResourceManager.GetHeroIcon(RefManager.player.heroData.ID.ToString())
+                resultpop.InitData(ResourceManager.GetHeroIcon(RefManager.player.heroData.ID)
                     , RefManager.lanManager.Text(LanguageJP.Event_Result_Lose_Title_Txt), string.Format(RefManager.lanManager.Text(LanguageJP.Boss_Result_Lose_Desc_Txt),
                     RefManager.lanManager.Text(LanguageJP.Boss_Fail_Reason[Random.Range(0, LanguageJP.Boss_Fail_Reason.Count)])), false, appEvent, ()=> {
                         RefManager.audioManager.BGMMute(false);
@@ -180,7 +180,7 @@ namespace Scripts.Home.Event
 
                 RefManager.audioManager.PlaySEAudio(AudioManager.eventSE, true);
                 appEvent.Value.isWin = true;
-                resultpop.InitData(ResourceManager.GetHeroIcon(RefManager.player.heroData.ID.ToString()),
+                resultpop.InitData(ResourceManager.GetHeroIcon(RefManager.player.heroData.ID),
                     RefManager.lanManager.Text(LanguageJP.Event_Result_Win_Title_Txt),
                     RefManager.lanManager.Text(LanguageJP.Boss_Result_Win_Desc_Txt),
                      true, appEvent, ()=> {

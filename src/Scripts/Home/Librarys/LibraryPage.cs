@@ -123,13 +123,13 @@ namespace Scripts.Home.Librarys
                         // A hero shows once maxHisID reaches its numeric ID, so IDs must parse as
                         // integers and unlock in ascending order.
                         if(
-                            RefManager.player.maxHisID >= int.Parse((masterHeroe.ID))
+                            RefManager.player.maxHisID >= int.Parse(masterHeroe.ID)
                         ){
-                            go.InitData(mMaster, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetHeroIcon(mMaster.ID.ToString())), Color.white, new Vector2(400f, 400f), ScrollViewItemClick);
+                            go.InitData(mMaster, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetHeroIcon(mMaster.ID)), Color.white, new Vector2(400f, 400f), ScrollViewItemClick);
                         } else if(masterHeroe.ID == "8"){
                             go.InitData(mMaster, RefManager.resourceManager.LoadLocalSprite("Home/secret"), Color.white, new Vector2(58f, 85f), null);
                         } else {
-                            go.InitData(mMaster, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetHeroIcon(mMaster.ID.ToString())), Color.black, new Vector2(400f, 400f), null);
+                            go.InitData(mMaster, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetHeroIcon(mMaster.ID)), Color.black, new Vector2(400f, 400f), null);
                         }
                         goList.Add(go.gameObject);
                     }
@@ -194,7 +194,7 @@ namespace Scripts.Home.Librarys
                 }, null);
             } else if (obj is MasterHeroe) {
                 MasterHeroe masterMonster = (MasterHeroe)obj;
-                go.InitData(masterMonster.Name, masterMonster.Desc, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetHeroIcon(masterMonster.ID.ToString())), new Vector2(600f, 600f), delegate () {
+                go.InitData(masterMonster.Name, masterMonster.Desc, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetHeroIcon(masterMonster.ID)), new Vector2(600f, 600f), delegate () {
                     var goPopupTwitter = RefManager.resourceManager.LoadPrefab<TwitterPopupContent>("PopupContents/TwitterPopupContent");
                     goPopupTwitter.InitData(ResourceManager.GetHeroIcon(masterMonster.ID), string.Format(RefManager.lanManager.Text(LanguageJP.Popup_Twitter_Lib_DefStr_Txt), masterMonster.TwitterText), null, null);
                     RefManager.pageManager.PushPopupPage(goPopupTwitter.gameObject);
