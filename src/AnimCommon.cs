@@ -172,8 +172,7 @@ public class AnimCommon : UnityEngine.MonoBehaviour
         anims.Remove(AnimType.Shake);
         anims.Add(AnimType.Shake);
         callbackShake = callback;
-        var old = this.GetComponent<UnityEngine.RectTransform>().anchoredPosition;
-        orgPosShake = new UnityEngine.Vector2(old.x, old.y);
+        orgPosShake = this.GetComponent<UnityEngine.RectTransform>().anchoredPosition;
         timesShake = times;
         speedShake = speed;
         offectShake = offset;
@@ -268,7 +267,6 @@ public class AnimCommon : UnityEngine.MonoBehaviour
     {
         anims.Remove(AnimType.SpriteT);
         anims.Add(AnimType.SpriteT);
-        startSprite = startSprite;
         // An empty list divides by zero here.
         timeSpeedSp = timeSp / sprites.Count;
         callbackSprite = callback;

@@ -112,7 +112,7 @@ public class LibPopupContent : MonoBehaviour {
             foreach (var item in objs) {
                 vecs.Add(item.transform.localPosition);
             }
-            bgVec2 = bgObject.GetComponent<RectTransform>().sizeDelta; ;
+            bgVec2 = bgObject.GetComponent<RectTransform>().sizeDelta;
         }
         txt.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,-162.5f- before/2);
         // Text taller than 70 units moves the buttons down and grows the background by the excess;

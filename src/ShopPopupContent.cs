@@ -55,7 +55,7 @@ public class ShopPopupContent : MonoBehaviour {
         itemNameTxt.text = name;
 
         // The cost string is shown as given, followed by the G unit.
-        itemCostTxt.text = point + "  G"; ;
+        itemCostTxt.text = point + "  G";
 
         itemInfoTxt.text = info;
 
@@ -102,7 +102,7 @@ public class ShopPopupContent : MonoBehaviour {
             foreach (var item in objs) {
                 vecs.Add( item.transform.localPosition);
             }
-            bgVec2 = bgObject.GetComponent<RectTransform>().sizeDelta; ;
+            bgVec2 = bgObject.GetComponent<RectTransform>().sizeDelta;
 
         }
         // Description text over 70 units moves the buttons down by the difference; 100 units of

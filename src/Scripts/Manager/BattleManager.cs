@@ -339,8 +339,7 @@ namespace Scripts.Manager
         /// </summary>
         public void HeroesLogic()
         {
-            int currentHeroID = RefManager.player.heroID;
-            this.CreateHero(currentHeroID.ToString(), new Vector2(300, 0));
+            this.CreateHero(RefManager.player.heroID.ToString(), new Vector2(300, 0));
 
             //Heroes logic.
             if (this._heroes.MonStatus == VallevelCommon.statusEnum.Normal || this._heroes.MonStatus == VallevelCommon.statusEnum.StandBy)
@@ -924,8 +923,7 @@ namespace Scripts.Manager
                 this.footerCheckTime = 0;
                 if (RefManager.player.exp >= RefManager.player.expMax)
                 {
-                    Dictionary<string, int> unknowHero = MasterTableBase<MasterHeroe>.instatnce.AllDic[RefManager.player.heroID.ToString()].AccessItemCounts();
-                    foreach (var kvp in unknowHero)
+                    foreach (var kvp in MasterTableBase<MasterHeroe>.instatnce.AllDic[RefManager.player.heroID.ToString()].AccessItemCounts())
                     {
                         if (!RefManager.player.handleItem.ContainsKey(kvp.Key) && !RefManager.player.unlockItem.Contains(kvp.Key))
                         {

@@ -68,18 +68,17 @@ namespace Scripts.Manager {
 		/// returned by a later PushPage with that string.
 		/// </summary>
 		public GameObject PushPage(GameObject childObj, PageType pageType, GameObject fatherObj = null, bool keepPre = true){
-			GameObject obj = childObj;
-			obj.SetActive (true);
+			childObj.SetActive (true);
 			if(!keepPre){
 				PopPage (PageType.Nothing);
 			}
-			_currentPages.Add (new KeyValuePair<string, KeyValuePair<string,GameObject>>(childObj.name, new KeyValuePair<string,GameObject>( Enum.GetName (typeof(PageType), pageType), obj)));
+			_currentPages.Add (new KeyValuePair<string, KeyValuePair<string,GameObject>>(childObj.name, new KeyValuePair<string,GameObject>( Enum.GetName (typeof(PageType), pageType), childObj)));
 			if (fatherObj != null) {
-				obj.transform.SetParent (fatherObj.transform, false);
+				childObj.transform.SetParent (fatherObj.transform, false);
 			} else {
-				obj.transform.SetParent (RefManager.body.transform, false);
+				childObj.transform.SetParent (RefManager.body.transform, false);
 			}
-			return obj;
+			return childObj;
 		}
 
 		/// <summary>

@@ -102,14 +102,13 @@ namespace Scripts.Home.Librarys
                 case libScrollPage.Item:
                     foreach (var masterItem in MasterTableBase<MasterItem>.instatnce.AllList)
                     {
-                        var mMaster = masterItem;
                         var go = RefManager.resourceManager.LoadPrefab<LibScrollItem>("LibScrollItem");
                         // Items with UnlockCost 0 count as unlocked even when they are absent from
                         // unlockItem.
                         if (RefManager.player.unlockItem.Contains(masterItem.ID) || masterItem.UnlockCost == 0) {
-                            go.InitData(mMaster, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetItemIcon(mMaster.Icon, false)), Color.white, new Vector2(200f, 200f), ScrollViewItemClick);
+                            go.InitData(masterItem, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetItemIcon(masterItem.Icon, false)), Color.white, new Vector2(200f, 200f), ScrollViewItemClick);
                         } else {
-                            go.InitData(mMaster, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetItemIcon(mMaster.Icon, false)), Color.black, new Vector2(200f, 200f), null);
+                            go.InitData(masterItem, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetItemIcon(masterItem.Icon, false)), Color.black, new Vector2(200f, 200f), null);
                         }
                         goList.Add(go.gameObject);
                     }
@@ -118,18 +117,17 @@ namespace Scripts.Home.Librarys
                 case libScrollPage.Heroe:
                     foreach (var masterHeroe in MasterTableBase<MasterHeroe>.instatnce.AllList)
                     {
-                        var mMaster = masterHeroe;
                         var go = RefManager.resourceManager.LoadPrefab<LibScrollItem>("LibHeroScrollItem");
                         // A hero shows once maxHisID reaches its numeric ID, so IDs must parse as
                         // integers and unlock in ascending order.
                         if(
                             RefManager.player.maxHisID >= int.Parse(masterHeroe.ID)
                         ){
-                            go.InitData(mMaster, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetHeroIcon(mMaster.ID)), Color.white, new Vector2(400f, 400f), ScrollViewItemClick);
+                            go.InitData(masterHeroe, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetHeroIcon(masterHeroe.ID)), Color.white, new Vector2(400f, 400f), ScrollViewItemClick);
                         } else if(masterHeroe.ID == "8"){
-                            go.InitData(mMaster, RefManager.resourceManager.LoadLocalSprite("Home/secret"), Color.white, new Vector2(58f, 85f), null);
+                            go.InitData(masterHeroe, RefManager.resourceManager.LoadLocalSprite("Home/secret"), Color.white, new Vector2(58f, 85f), null);
                         } else {
-                            go.InitData(mMaster, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetHeroIcon(mMaster.ID)), Color.black, new Vector2(400f, 400f), null);
+                            go.InitData(masterHeroe, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetHeroIcon(masterHeroe.ID)), Color.black, new Vector2(400f, 400f), null);
                         }
                         goList.Add(go.gameObject);
                     }
@@ -140,15 +138,14 @@ namespace Scripts.Home.Librarys
                     var playerUnlockMonster = RefManager.player.unlockVallevel;
                     foreach (var masterMonster in MasterTableBase<MasterMonster>.instatnce.AllList)
                     {
-                        var mMaster = masterMonster;
                         var go = RefManager.resourceManager.LoadPrefab<LibScrollItem>("LibScrollItem");
                         if (playerUnlockMonster.Contains(masterMonster.ID))
                         {
-                            go.InitData(mMaster, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetMonsterIcon(mMaster.Icon, false)), Color.white, new Vector2(200f, 200f), ScrollViewItemClick);
+                            go.InitData(masterMonster, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetMonsterIcon(masterMonster.Icon, false)), Color.white, new Vector2(200f, 200f), ScrollViewItemClick);
                         }
                         else
                         {
-                            go.InitData(mMaster, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetMonsterIcon(mMaster.Icon, false)), Color.black, new Vector2(200f, 200f), null);
+                            go.InitData(masterMonster, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetMonsterIcon(masterMonster.Icon, false)), Color.black, new Vector2(200f, 200f), null);
                         }
                         goList.Add(go.gameObject);
                     }
