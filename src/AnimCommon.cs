@@ -111,28 +111,28 @@ public class AnimCommon : UnityEngine.MonoBehaviour
     UnityEngine.Transform endTrs;
     UnityEngine.Vector3 offset;
     float speedPos;
-    public void AddAnimPos(UnityEngine.Vector3 endPos, float timePos, AnimCallback callback = null)
+    public void AddAnimPos(UnityEngine.Vector3 endPos, float speed, AnimCallback callback = null)
     {
         anims.Remove(AnimType.PosT);
         anims.Add(AnimType.PosT);
         callbackPos = callback;
         this.endPos = endPos;
         endTrs = null;
-        // Despite the name, timePos is a distance per frame passed to MoveTowards, not a duration.
-        speedPos = timePos;
+        // speed is a distance per frame passed to MoveTowards, not a duration.
+        speedPos = speed;
     }
     /// <summary>
     /// Follows endTrs each frame, so the target moves if that transform moves, until the next
     /// AddAnimPos with a plain position clears it.
     /// </summary>
-    public void AddAnimPos(UnityEngine.Transform endTrs, UnityEngine.Vector3 offset, float timePos, AnimCallback callback = null)
+    public void AddAnimPos(UnityEngine.Transform endTrs, UnityEngine.Vector3 offset, float speed, AnimCallback callback = null)
     {
         anims.Remove(AnimType.PosT);
         anims.Add(AnimType.PosT);
         callbackPos = callback;
         this.endTrs = endTrs;
         this.offset = offset;
-        speedPos = timePos;
+        speedPos = speed;
     }
     private void PosAction()
     {

@@ -31,7 +31,7 @@ public class EventPopupContent : MonoBehaviour {
     string name;
     string pro;
     string info;
-    int processMin;
+    int processSecond;
     MasterEvent masterEvent;
 
     ButtonCallBack yesCallback;
@@ -43,20 +43,20 @@ public class EventPopupContent : MonoBehaviour {
     }
 
     public void InitData(MasterEvent masterEvent, string image, string name, string pro
-        , string info, int processMin, ButtonCallBack yesCallback, ButtonCallBack noCallback = null) {
+        , string info, int processSecond, ButtonCallBack yesCallback, ButtonCallBack noCallback = null) {
         this.masterEvent = masterEvent;
         this.image = image;
         this.name = name;
         this.pro = pro;
         this.info = info;
-        this.processMin = processMin;
+        this.processSecond = processSecond;
         this.yesCallback = yesCallback;
         this.noCallback = noCallback;
         itemImg.sprite = RefManager.resourceManager.LoadLocalSprite(image);
         itemTitleTxt.text = name;
-        if (processMin > 0) {
-            // processMin holds seconds despite its name; 3725 shows as 01:02:05.
-            itemProcessTxt.text = string.Format(RefManager.lanManager.Text(LanguageJP.Event_Item_WaitTime_Txt), string.Format("{0:D2}", (processMin / 3600)), string.Format("{0:D2}", (processMin % 3600 / 60)), string.Format("{0:D2}", (processMin % 3600 % 60)));
+        if (processSecond > 0) {
+            // 3725 seconds shows as 01:02:05.
+            itemProcessTxt.text = string.Format(RefManager.lanManager.Text(LanguageJP.Event_Item_WaitTime_Txt), string.Format("{0:D2}", (processSecond / 3600)), string.Format("{0:D2}", (processSecond % 3600 / 60)), string.Format("{0:D2}", (processSecond % 3600 % 60)));
             yesBtn.GetComponentInChildren<Text>().text = RefManager.lanManager.Text(LanguageJP.Popup_Event_AD_Btn_Txt);
             yesBtn.GetComponentInChildren<Text>().fontSize = 48;
         } else {
@@ -79,13 +79,13 @@ public class EventPopupContent : MonoBehaviour {
         // swaps the button label when it hits zero.
         var process = RefManager.player.CanFireEvent(masterEvent.ID, masterEvent.ProcessTime);
         
-        if(processMin != process) {
+        if(processSecond != process) {
             InitData(masterEvent, image, name, pro, info, process, yesCallback, noCallback);
         }
     }
 
     private void YESBtnOnClick() {
-        if (processMin > 0) {
+        if (processSecond > 0) {
             // With time left, yes opens a confirm popup, shows a banner and then resets the event
             // timer instead of closing.
             RefManager.pageManager.PushPopupPage(string.Empty, RefManager.lanManager.Text(LanguageJP.Event_Time_Clear_Txt), delegate () {

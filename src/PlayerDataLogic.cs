@@ -730,7 +730,7 @@ public class PlayerDataLogic {
             //小さい順にソートする
             bloodlineNum.Sort();
             //最初の値があるところ
-            int findIndex = bloodlineNum.FindIndex((qq) => { return qq == deathCount; });
+            int findIndex = bloodlineNum.FindIndex((num) => { return num == deathCount; });
             mb = new MasterBloodline();
             //ひとつ前の値
             var mb1 = MasterTableBase<MasterBloodline>.instatnce.AllDic[bloodlineNum[findIndex - 1].ToString()];

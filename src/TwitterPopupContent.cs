@@ -69,21 +69,21 @@ public class TwitterPopupContent : MonoBehaviour {
         // Remaining characters; a negative count means the text is over the limit. For example 150
         // characters shows -10 and disables Post.
         contentCountTxt.text = (140 - text.Length).ToString();
-        Color c;
-        Color d;
+        Color countColor;
+        Color postColor;
         if ((140 - text.Length) >= 0) {
-            ColorUtility.TryParseHtmlString("#96949b", out c);
-            ColorUtility.TryParseHtmlString("#0040dc", out d);
+            ColorUtility.TryParseHtmlString("#96949b", out countColor);
+            ColorUtility.TryParseHtmlString("#0040dc", out postColor);
             postBtn.interactable = true;
         }
         else {
 
-            ColorUtility.TryParseHtmlString("#f7b5b6", out c);
-            ColorUtility.TryParseHtmlString("#b8b8b8", out d);
+            ColorUtility.TryParseHtmlString("#f7b5b6", out countColor);
+            ColorUtility.TryParseHtmlString("#b8b8b8", out postColor);
             postBtn.interactable = false;
         }
-        postBtn.GetComponentInChildren<Text>().color = d;
-        contentCountTxt.color = c;
+        postBtn.GetComponentInChildren<Text>().color = postColor;
+        contentCountTxt.color = countColor;
 
     }
 

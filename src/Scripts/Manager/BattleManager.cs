@@ -527,19 +527,19 @@ namespace Scripts.Manager
             {
                 return null;
             }
-            int randomMonsterPro = UnityEngine.Random.Range(0, this._itemProAmount + 1);
-            int proMonsterTmp = int.MaxValue;
-            string proVallevelID = string.Empty;
+            int randomItemPro = UnityEngine.Random.Range(0, this._itemProAmount + 1);
+            int proItemTmp = int.MaxValue;
+            string proItemID = string.Empty;
             foreach (KeyValuePair<string, int> kvp in this._itemPro)
             {
-                int tmp = randomMonsterPro - kvp.Value;
-                if (tmp <= 0 && Math.Abs(tmp) < proMonsterTmp)
+                int tmp = randomItemPro - kvp.Value;
+                if (tmp <= 0 && Math.Abs(tmp) < proItemTmp)
                 {
-                    proMonsterTmp = Math.Abs(tmp);
-                    proVallevelID = kvp.Key;
+                    proItemTmp = Math.Abs(tmp);
+                    proItemID = kvp.Key;
                 }
             }
-            return MasterTableBase<MasterItem>.instatnce.AllDic[proVallevelID];
+            return MasterTableBase<MasterItem>.instatnce.AllDic[proItemID];
         }
 
         public ItemLogic CreateItem(MasterItem itemData, Vector2 vec)
@@ -598,9 +598,9 @@ namespace Scripts.Manager
         /// </summary>
         public MasterEvent GetFGBossLogicEvent()
         {
-            int randomMonsterPro = UnityEngine.Random.Range(0, 1001);
-            float proMonsterTmp = float.MinValue;
-            string proVallevelID = string.Empty;
+            int randomEventPro = UnityEngine.Random.Range(0, 1001);
+            float proEventTmp = float.MinValue;
+            string proEventID = string.Empty;
 
             if (this.fgBossLogic.Count == 0)
             {
@@ -609,13 +609,13 @@ namespace Scripts.Manager
 
             foreach (KeyValuePair<string, float> kvp in this.fgBossLogic)
             {
-                if (kvp.Value >= randomMonsterPro && randomMonsterPro >= proMonsterTmp)
+                if (kvp.Value >= randomEventPro && randomEventPro >= proEventTmp)
                 {
-                    proMonsterTmp = kvp.Value;
-                    proVallevelID = kvp.Key;
+                    proEventTmp = kvp.Value;
+                    proEventID = kvp.Key;
                 }
             }
-            return MasterTableBase<MasterEvent>.instatnce.AllDic[proVallevelID];
+            return MasterTableBase<MasterEvent>.instatnce.AllDic[proEventID];
         }
 
         /// <summary>

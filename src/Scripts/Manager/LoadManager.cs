@@ -97,11 +97,11 @@ namespace Scripts.Manager
 				case LoadStep.CheckBossApps:
 					if (RefManager.tutorialManager.TutorialOver()) {
 						RefManager.footer.HideLoadingPage ();
-						string bossID = RefManager.battleManager.BGBossCalc ();
-						if (!string.IsNullOrEmpty (bossID)) {
+						string bossSummary = RefManager.battleManager.BGBossCalc ();
+						if (!string.IsNullOrEmpty (bossSummary)) {
 							// The load waits here until the OK callback calls StepOver, so
 							// StartBattle never runs while the boss alert is still open.
-							RefManager.pageManager.PushPopupPage (RefManager.lanManager.Text (LanguageJP.Popup_Boss_Appeared_Txt), bossID, () => {
+							RefManager.pageManager.PushPopupPage (RefManager.lanManager.Text (LanguageJP.Popup_Boss_Appeared_Txt), bossSummary, () => {
 								RefManager.header.InitData ();
 								StepOver ();
 							}, "OK");

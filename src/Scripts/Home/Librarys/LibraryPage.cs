@@ -190,10 +190,10 @@ namespace Scripts.Home.Librarys
                     RefManager.pageManager.PushPopupPage(goPopupTwitter.gameObject);
                 }, null);
             } else if (obj is MasterHeroe) {
-                MasterHeroe masterMonster = (MasterHeroe)obj;
-                go.InitData(masterMonster.Name, masterMonster.Desc, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetHeroIcon(masterMonster.ID)), new Vector2(600f, 600f), delegate () {
+                MasterHeroe masterHeroe = (MasterHeroe)obj;
+                go.InitData(masterHeroe.Name, masterHeroe.Desc, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetHeroIcon(masterHeroe.ID)), new Vector2(600f, 600f), delegate () {
                     var goPopupTwitter = RefManager.resourceManager.LoadPrefab<TwitterPopupContent>("PopupContents/TwitterPopupContent");
-                    goPopupTwitter.InitData(ResourceManager.GetHeroIcon(masterMonster.ID), string.Format(RefManager.lanManager.Text(LanguageJP.Popup_Twitter_Lib_DefStr_Txt), masterMonster.TwitterText), null, null);
+                    goPopupTwitter.InitData(ResourceManager.GetHeroIcon(masterHeroe.ID), string.Format(RefManager.lanManager.Text(LanguageJP.Popup_Twitter_Lib_DefStr_Txt), masterHeroe.TwitterText), null, null);
                     RefManager.pageManager.PushPopupPage(goPopupTwitter.gameObject);
                 }, null);
             } else if (obj is MasterBoss) {
@@ -204,11 +204,11 @@ namespace Scripts.Home.Librarys
                     RefManager.pageManager.PushPopupPage(goPopupTwitter.gameObject);
                 }, null);
             } else {
-                MasterItem masterMonster = (MasterItem)obj;
-                go.InitData(masterMonster.Name, masterMonster.Desc, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetItemIcon(masterMonster.Icon, false)), new Vector2(250, 250), delegate () {
+                MasterItem masterItem = (MasterItem)obj;
+                go.InitData(masterItem.Name, masterItem.Desc, RefManager.resourceManager.LoadLocalSprite(ResourceManager.GetItemIcon(masterItem.Icon, false)), new Vector2(250, 250), delegate () {
 
                     var goPopupTwitter = RefManager.resourceManager.LoadPrefab<TwitterPopupContent>("PopupContents/TwitterPopupContent");
-                    goPopupTwitter.InitData(ResourceManager.GetItemIcon(masterMonster.Icon, true), string.Format(RefManager.lanManager.Text(LanguageJP.Popup_Twitter_Lib_DefStr_Txt), masterMonster.TwitterText), null, null);
+                    goPopupTwitter.InitData(ResourceManager.GetItemIcon(masterItem.Icon, true), string.Format(RefManager.lanManager.Text(LanguageJP.Popup_Twitter_Lib_DefStr_Txt), masterItem.TwitterText), null, null);
                     RefManager.pageManager.PushPopupPage(goPopupTwitter.gameObject);
                 }, null);
             }

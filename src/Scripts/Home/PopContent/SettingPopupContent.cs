@@ -94,11 +94,11 @@ namespace Scripts.Home.PopContent {
         }
 
         /// <summary>
-        /// isOn true draws the "no" sprites and the label OFF, and false draws the "yes" sprites
+        /// isOff true draws the "no" sprites and the label OFF, and false draws the "yes" sprites
         /// and ON.
         /// </summary>
-        void ONOFFBtnInit(Button btn,bool isOn) {
-            if (isOn) {
+        void ONOFFBtnInit(Button btn,bool isOff) {
+            if (isOff) {
                 btn.image.sprite = RefManager.resourceManager.LoadLocalSprite("Home/button_no");
                 SpriteState st = new SpriteState();
                 st.pressedSprite = RefManager.resourceManager.LoadLocalSprite("Home/button_no_on");
